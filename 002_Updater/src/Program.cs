@@ -1,0 +1,109 @@
+using System;
+using System.Security.Cryptography;
+using System.Management;
+using System.Runtime.InteropServices;
+using System.Text;
+
+
+
+namespace Updater
+{
+    class Program
+    {
+        [DllImport("EDECommDLL_Drive.dll", EntryPoint = "connect")]
+        private static extern int connect(int A_0, int A_1);
+        [DllImport("EDECommDLL_Drive.dll", EntryPoint = "disconnect")]
+        private static extern short disconnect();
+        [DllImport("EDECommDLL_Drive.dll", EntryPoint = "Download")]
+        private static extern unsafe int Download(int A_0, int A_1, byte* A_2);
+        [DllImport("EDECommDLL_Drive.dll", EntryPoint = "WriteControllerType")]
+        private static extern int WriteControllerType(short A_0);
+
+        public static int ede_Connect(int nPort, int nBaud = 115200)
+        {
+            return connect(nPort, nBaud);
+        }
+
+
+
+        public static short ede_Disconnect()
+        {
+            return disconnect();
+        }
+
+
+
+        public static unsafe int ede_Download(int port, string path, short ControllerType = 1,int baud = 115200)
+        {
+
+            // The controller type is set before Download so the library uses it for this transfer;
+            // 1 is the default.
+            WriteControllerType(ControllerType);
+            // Stays -123 only if Download never runs; otherwise holds the library's own return
+            // code.
+            int result = -123;
+            // The path is passed as a pinned UTF-8 byte pointer with no terminating zero byte
+            // added; an empty path makes bytes[0] throw IndexOutOfRangeException.
+            byte[] bytes = Encoding.UTF8.GetBytes(path);fixed (byte* ptrCall = &(bytes[0]))
+            {         
+                result = Download(port, baud, ptrCall);
+            }
+            return result;
+        }
+
+
+
+        private static int search()
+        {
+            ManagementObjectCollection SPs;
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * From Win32_SerialPort"))
+            {
+                SPs = searcher.Get();
+            }
+
+            foreach (ManagementBaseObject SP in SPs)
+            {          
+                String d = (String)SP.GetPropertyValue("Description");
+                String i = (String)SP.GetPropertyValue("DeviceID");
+                // Matches the CP210x bridge description; the first matching port wins, and a port
+                // with a null Description throws here.
+                if(d.Contains("Silicon Labs CP210x USB to UART Bridge"))
+                {
+                    // DeviceID "COM7" becomes 7; a name not of the form COMn makes Convert throw
+                    // FormatException.
+                    return Convert.ToInt32(i.Replace("COM", ""));
+                }
+            }
+            // -1 means no matching adapter and is checked by Main.
+            return -1;
+        }
+
+        static void Main(string[] args)
+        {
+            if(args.Length > 0 )
+            {
+
+                int port = search();
+                if (port != -1)
+                {
+                    Console.WriteLine("Welbevio found on port {0}", port);
+                    // Return codes of connect, download and disconnect are ignored, so the success
+                    // message prints regardless.
+                    ede_Connect(port);
+                    Console.WriteLine("Downloading Welbevio Firmware {0}", args[0]);
+                    ede_Download(port, args[0]);
+                    ede_Disconnect();
+                    Console.WriteLine("Update successfull");
+                }
+                else
+                {
+                    Console.WriteLine("Error: no connected Welbevio control box found");
+                }
+            }
+            else
+            {
+                Console.WriteLine("usage: updater.exe <firmware>");
+            }
+        }
+    }
+}

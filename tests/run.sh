@@ -40,5 +40,8 @@ head -c 1234 /dev/zero > firmware.bin
 updater firmware.bin
 check "Updater sends the firmware to the first adapter" "* found on port 7|connect: COM7 at 115200 baud|*|controller type: 1|download: firmware.bin, 1234 bytes *|disconnect|Update successfull|"
 
+updater missing.bin
+check "Updater reports a failed download as an error" "*download: cannot read missing.bin|disconnect|Error: update failed|"
+
 echo "$passed passed, $failed failed"
 [ "$failed" = 0 ]

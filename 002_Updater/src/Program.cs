@@ -42,9 +42,8 @@ namespace Updater
             // Stays -123 only if Download never runs; otherwise holds the library's own return
             // code.
             int result = -123;
-            // The path is passed as a pinned UTF-8 byte pointer with no terminating zero byte
-            // added; an empty path makes bytes[0] throw IndexOutOfRangeException.
-            byte[] bytes = Encoding.UTF8.GetBytes(path);fixed (byte* ptrCall = &(bytes[0]))
+            // The path is passed as a pinned UTF-8 byte pointer ending in a zero byte.
+            byte[] bytes = Encoding.UTF8.GetBytes(path + "\0");fixed (byte* ptrCall = &(bytes[0]))
             {         
                 result = Download(port, baud, ptrCall);
             }
@@ -87,13 +86,17 @@ namespace Updater
                 if (port != -1)
                 {
                     Console.WriteLine("Welbevio found on port {0}", port);
-                    // Return codes of connect, download and disconnect are ignored, so the success
-                    // message prints regardless.
-                    ede_Connect(port);
+                    // A negative return code of connect or download is a failure; that of disconnect
+                    // is ignored.
+                    if (ede_Connect(port) < 0)
+                    {
+                        Console.WriteLine("Error: cannot connect to port {0}", port);
+                        return;
+                    }
                     Console.WriteLine("Downloading Welbevio Firmware {0}", args[0]);
-                    ede_Download(port, args[0]);
+                    int result = ede_Download(port, args[0]);
                     ede_Disconnect();
-                    Console.WriteLine("Update successfull");
+                    Console.WriteLine(result < 0 ? "Error: update failed" : "Update successfull");
                 }
                 else
                 {

@@ -1,7 +1,7 @@
 #!/bin/bash
 # Builds both programs and checks each job end to end, starting them as the README does.
 cd "$(dirname "$0")/.."
-dotnet build 001_LaunchOSK && dotnet build 002_Updater || exit 1
+dotnet build LaunchOSK && dotnet build Updater || exit 1
 root=$PWD
 tmp=$(mktemp -d)
 trap 'rm -rf "$tmp"' EXIT
@@ -22,10 +22,10 @@ check()
 
 updater()
 {
-    out=$(SERIAL_PORTS=ports.txt dotnet run --no-build --project "$root/002_Updater" -- "$@" 2>&1 | tr '\n' '|')
+    out=$(SERIAL_PORTS=ports.txt dotnet run --no-build --project "$root/Updater" -- "$@" 2>&1 | tr '\n' '|')
 }
 
-out="$(PATH="$root/stubs:$PATH" dotnet run --no-build --project "$root/001_LaunchOSK" 2>&1) exit $?"
+out="$(PATH="$root/stubs:$PATH" dotnet run --no-build --project "$root/LaunchOSK" 2>&1) exit $?"
 check "LaunchOSK opens the on-screen keyboard and returns" "*on-screen keyboard opened* exit 0"
 
 updater

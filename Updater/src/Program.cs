@@ -11,13 +11,13 @@ namespace Updater
     class Program
     {
         [DllImport("EDECommDLL_Drive.dll", EntryPoint = "connect")]
-        private static extern int connect(int A_0, int A_1);
+        private static extern int connect(int port, int baud);
         [DllImport("EDECommDLL_Drive.dll", EntryPoint = "disconnect")]
         private static extern short disconnect();
         [DllImport("EDECommDLL_Drive.dll", EntryPoint = "Download")]
-        private static extern unsafe int Download(int A_0, int A_1, byte* A_2);
+        private static extern unsafe int Download(int port, int baud, byte* path);
         [DllImport("EDECommDLL_Drive.dll", EntryPoint = "WriteControllerType")]
-        private static extern int WriteControllerType(short A_0);
+        private static extern int WriteControllerType(short controllerType);
 
         public static int ede_Connect(int nPort, int nBaud = 115200)
         {

@@ -62,15 +62,15 @@ namespace Updater
 
             foreach (ManagementBaseObject SP in SPs)
             {          
-                String d = (String)SP.GetPropertyValue("Description");
-                String i = (String)SP.GetPropertyValue("DeviceID");
+                String description = (String)SP.GetPropertyValue("Description");
+                String deviceId = (String)SP.GetPropertyValue("DeviceID");
                 // Matches the CP210x bridge description; the first matching port wins, and a port
                 // with a null Description throws here.
-                if(d.Contains("Silicon Labs CP210x USB to UART Bridge"))
+                if(description.Contains("Silicon Labs CP210x USB to UART Bridge"))
                 {
                     // DeviceID "COM7" becomes 7; a name not of the form COMn makes Convert throw
                     // FormatException.
-                    return Convert.ToInt32(i.Replace("COM", ""));
+                    return Convert.ToInt32(deviceId.Replace("COM", ""));
                 }
             }
             // -1 means no matching adapter and is checked by Main.

@@ -1,5 +1,4 @@
 using System;
-using System.Security.Cryptography;
 using System.Management;
 using System.Runtime.InteropServices;
 using System.Text;
